@@ -1,0 +1,104 @@
+using System;
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+
+[ExecuteInEditMode]
+public class RatioFitter : MonoBehaviour
+{
+	public enum FitType
+	{
+		ChangeWidth,
+		ChangeHeight,
+		HideIfLess,
+		HideIfMore,
+		CalcContentWidth
+	}
+
+	public FitType Type;
+
+	public float ratio;
+
+	public float MinWidth = -1f;
+
+	private RectTransform rect;
+
+	private HorizontalLayoutGroup Horizontal;
+
+	private float CalcRatio;
+
+	private void OnEnable()
+	{
+		// Casting to RectTransform throws if the object has a plain Transform, so this must sit
+		// under a Canvas.
+		rect = (RectTransform)base.transform;
+		// A ratio of zero means "take the current shape", e.g. 200 by 100 gives 2.
+		if (ratio == 0f)
+		{
+			ratio = rect.rect.width / rect.rect.height;
+		}
+		Horizontal = GetComponent<HorizontalLayoutGroup>();
+	}
+
+	private void Update()
+	{
+		if (rect.rect.height == 0f || rect.rect.width == 0f)
+		{
+			return;
+		}
+		float num = rect.rect.width / rect.rect.height;
+		// Work is redone only when the shape moves by more than 0.1, so small jitter and our own
+		// resizing do not loop.
+		if (!(Mathf.Abs(num - CalcRatio) > 0.1f))
+		{
+			return;
+		}
+		CalcRatio = num;
+		switch (Type)
+		{
+		case FitType.ChangeWidth:
+		{
+			float num3 = rect.rect.height * ratio;
+			if (MinWidth > 0f)
+			{
+				num3 = Math.Max(MinWidth, num3);
+			}
+			rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, num3);
+			break;
+		}
+		case FitType.ChangeHeight:
+			rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, rect.rect.width / ratio);
+			break;
+		case FitType.HideIfLess:
+			base.gameObject.SetActive(num < ratio);
+			break;
+		case FitType.HideIfMore:
+			base.gameObject.SetActive(num > ratio);
+			break;
+		case FitType.CalcContentWidth:
+			StartCoroutine(CalcContentWidth());
+			break;
+		}
+	}
+
+	private IEnumerator CalcContentWidth()
+	{
+		// Waits one frame so children's sizes are settled before summing.
+		yield return null;
+		float num = 0f;
+		foreach (RectTransform item in base.transform)
+		{
+			if (item.gameObject.activeSelf)
+			{
+				// Spacing is added after every active child, so the total holds one gap more than
+				// needed.
+				num += item.rect.width * item.localScale.x;
+				if ((bool)Horizontal)
+				{
+					num += Horizontal.spacing;
+				}
+			}
+		}
+		rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, num);
+	}
+}
