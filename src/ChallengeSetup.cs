@@ -1,0 +1,13 @@
+// The online start screen of a challenge; the online setup becomes the race being run.
+using UnityEngine;
+
+public class ChallengeSetup : MonoBehaviour
+{
+    public int Challenge_ID;
+
+    void Start()
+    {
+        if (UserService.Instance && UserService.Instance.OnlineSetup != null)
+            RaceEnvironment.Setup.Race = UserService.Instance.OnlineSetup;
+    }
+}

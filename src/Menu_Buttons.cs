@@ -1,0 +1,19 @@
+// The menu's buttons bar; Start (called again after login) shows the player's money.
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Menu_Buttons : MonoBehaviour
+{
+    public static Menu_Buttons Instance;
+    public Text Money;
+
+    void Awake()
+    {
+        Instance = this;
+    }
+
+    public void Start()
+    {
+        if (Money && GameManager.Instance) Money.text = GameManager.Instance.Player_Money.ToString();
+    }
+}

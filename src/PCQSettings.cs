@@ -1,0 +1,2 @@
+// PC quality choices, in the order the pause menus cast them (0 Ultra .. 3 Low).
+public enum PCQSettings { Ultra, Hi, Medium, Low }

@@ -1,0 +1,13 @@
+// A trackside camera that CameraManager switches to by the target's distance.
+using UnityEngine;
+
+public class RaceCamera : MonoBehaviour
+{
+    public float Distance = 50;
+    public CameraType Type;
+
+    void Start()
+    {
+        CameraManager.AddCamera(this);
+    }
+}

@@ -1,0 +1,21 @@
+// One race of the race list or of the server's online setup.
+using System;
+using UnityEngine;
+
+[Serializable]
+public class RaceSetup
+{
+    public string Title;
+    public Sprite ButtonPic;
+    public int Challenge_ID;
+    public string SceneName;
+    public ComplicacySetup[] Complicacy;
+    public string OnlineBonus;
+    public bool OnLine;
+}
+
+[Serializable]
+public class ComplicacySetup
+{
+    public string SceneName;
+}
