@@ -62,12 +62,38 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
+        static IEnumerable<FieldInfo> Serialized(Type type)
         {
-            for (var t = src.GetType(); t != typeof(Object) && t != typeof(object); t = t.BaseType)
+            for (var t = type; t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(All))
                     if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField))))
-                        f.SetValue(dst, CopyValue(f.GetValue(src), map));
+                        yield return f;
+        }
+
+        static bool IsClass(Type t) => (t.IsSerializable || typeof(UnityEventBase).IsAssignableFrom(t)) && !t.IsValueType && t.Assembly != typeof(object).Assembly;
+
+        /// As the engine's serializer does, a serialized string, array, list or serializable class is never left null.
+        internal static void Fill(object o, int depth = 0)
+        {
+            foreach (var f in Serialized(o.GetType()))
+            {
+                if (f.GetValue(o) != null) continue;
+                var t = f.FieldType;
+                if (t == typeof(string)) f.SetValue(o, "");
+                else if (t.IsArray) f.SetValue(o, Array.CreateInstance(t.GetElementType(), 0));
+                else if (!t.IsAbstract && (typeof(IList).IsAssignableFrom(t) || (depth < 7 && !t.IsSubclassOf(typeof(Object)) && IsClass(t))))
+                {
+                    var v = Activator.CreateInstance(t, true);
+                    if (!(v is IList)) Fill(v, depth + 1);
+                    f.SetValue(o, v);
+                }
+            }
+        }
+
+        internal static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
+        {
+            foreach (var f in Serialized(src.GetType())) f.SetValue(dst, CopyValue(f.GetValue(src), map));
+            Fill(dst);
         }
 
         static object CopyValue(object v, Dictionary<Object, Object> map)
@@ -85,8 +111,8 @@ namespace UnityEngine
                 foreach (var e in l) n.Add(CopyValue(e, map));
                 return n;
             }
-            var t = v?.GetType();
-            if (v == null || t.IsValueType || v is string || v is Delegate || !(t.IsSerializable || v is UnityEventBase) || t.Assembly == typeof(object).Assembly) return v;
+            if (v == null || v is Delegate || !IsClass(v.GetType())) return v;
+            var t = v.GetType();
             var copy = Activator.CreateInstance(t, true);
             CopyFields(v, copy, map);
             return copy;
@@ -181,6 +207,7 @@ namespace UnityEngine
         {
             c.gameObject = this;
             c.name = name;
+            Fill(c);
             components.Add(c);
             return c;
         }
