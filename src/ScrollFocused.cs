@@ -21,7 +21,7 @@ public class ScrollFocused : MonoBehaviour, IUpdateSelectedHandler, IEventSystem
 		if (FocusOnEnable)
 		{
 			GamePadService.OnGamePadConnect += onConnect;
-			GamePadService.OnGamePadConnect += onDisConnect;
+			GamePadService.OnGamePadDisconnect += onDisConnect;
 			StartCoroutine(Select());
 		}
 	}
@@ -29,7 +29,7 @@ public class ScrollFocused : MonoBehaviour, IUpdateSelectedHandler, IEventSystem
 	private void OnDisable()
 	{
 		GamePadService.OnGamePadConnect -= onConnect;
-		GamePadService.OnGamePadConnect -= onDisConnect;
+		GamePadService.OnGamePadDisconnect -= onDisConnect;
 	}
 
 	private void onConnect()
