@@ -359,8 +359,8 @@ public class UI_Online : MonoBehaviour
 
     internal IEnumerator StartEvent(int GhostID)
     {
-        // Needs MeTopIdx to be set; -1 would index outside LastTop.
-        LoadingSoloRace = (GhostID == LastTop[MeTopIdx].UserId);
+        // A player missing from the list (MeTopIdx -1) is not racing his own ghost.
+        LoadingSoloRace = MeTopIdx >= 0 && GhostID == LastTop[MeTopIdx].UserId;
         TopList.SetActive(false);
         Loading.SetActive(true);
         RaceEnvironment.isRace = true;
