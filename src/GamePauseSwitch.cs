@@ -16,8 +16,14 @@ public class GamePauseSwitch : MonoBehaviour
     public Toggle Low;
 
     bool strt = true;
-    void Start()
+    // Shows the current setting; strt stays true until then, so the toggles' events apply nothing.
+    void OnEnable()
     {
+        Ultra.isOn = GameEnvironment.PC_Setting == PCQSettings.Ultra;
+        Hi.isOn = GameEnvironment.PC_Setting == PCQSettings.Hi;
+        Medium.isOn = GameEnvironment.PC_Setting == PCQSettings.Medium;
+        Low.isOn = GameEnvironment.PC_Setting == PCQSettings.Low;
+        strt = false;
     }
 
     public void ButtonResume()
