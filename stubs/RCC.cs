@@ -31,6 +31,6 @@ public class RCC_Camera : MonoBehaviour
 public class RCC_Settings : ScriptableObject
 {
     static RCC_Settings instance;
-    public static RCC_Settings Instance { get { if (!instance) instance = CreateInstance<RCC_Settings>(); return instance; } }
+    public static RCC_Settings Instance { get { if (!instance) instance = (RCC_Settings)CreateInstance(typeof(RCC_Settings)); return instance; } }
     public float gyroSensitivity = 1;
 }

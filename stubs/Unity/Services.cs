@@ -20,7 +20,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) => prefs[key] = value;
         public static void SetString(string key, string value) => prefs[key] = value;
         public static bool HasKey(string key) => prefs.ContainsKey(key);
-        public static void DeleteKey(string key) => prefs.Remove(key);
         public static void DeleteAll() => prefs.Clear();
         public static void Save() { } // in memory: nothing to write
         public static void Reset() => DeleteAll();
@@ -65,7 +64,6 @@ namespace UnityEngine
         public static string version;
         public static bool isEditor => platform is RuntimePlatform.WindowsEditor or RuntimePlatform.OSXEditor or RuntimePlatform.LinuxEditor;
         public static bool isMobilePlatform => platform is RuntimePlatform.Android or RuntimePlatform.IPhonePlayer;
-        public static string persistentDataPath => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "unity-" + Environment.ProcessId)).FullName;
         public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
         internal static void Log(string message, LogType type) => logMessageReceived?.Invoke(message, "", type);
         static Application() { Reset(); }
@@ -86,10 +84,7 @@ namespace UnityEngine
         }
         public static void Log(object message) => Write(message, LogType.Log);
         public static void LogFormat(string format, params object[] args) => Write(string.Format(format, args), LogType.Log);
-        public static void LogWarning(object message) => Write(message, LogType.Warning);
         public static void LogError(object message) => Write(message, LogType.Error);
-        public static void LogErrorFormat(string format, params object[] args) => Write(string.Format(format, args), LogType.Error);
-        public static void LogException(Exception exception) => Write(exception.GetType().Name + ": " + exception.Message, LogType.Exception);
     }
 
     public struct Resolution { public int width, height, refreshRate; }
@@ -100,8 +95,6 @@ namespace UnityEngine
         public static Resolution[] resolutions;
         public static Resolution currentResolution;
         public static bool fullScreen;
-        public static int width => currentResolution.width;
-        public static int height => currentResolution.height;
         public static void SetResolution(int width, int height, bool fullscreen) { currentResolution = R(width, height); fullScreen = fullscreen; }
         static Screen() { Reset(); }
         public static void Reset() { resolutions = new[] { R(1280, 720), R(1920, 1080) }; SetResolution(1920, 1080, true); }
@@ -109,30 +102,24 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        static int level;
-        public static string[] names;
+        static int level = 5;
         public static int GetQualityLevel() => level;
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) { level = Mathf.Clamp(index, 0, names.Length - 1); }
-        static QualitySettings() { Reset(); }
-        public static void Reset() { names = new[] { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" }; level = 5; }
+        public static void SetQualityLevel(int index) { level = Mathf.Clamp(index, 0, 5); }
+        public static void Reset() { level = 5; }
     }
 
     public static class AudioListener { public static float volume = 1; }
 
-    public enum CursorLockMode { None, Locked, Confined }
-    public static class Cursor { public static bool visible = true; public static CursorLockMode lockState; }
+    public static class Cursor { public static bool visible = true; }
 
-    public class AudioClip : Object { } public class Sprite : Object { } public class Texture2D : Object { }
+    public class Sprite : Object { }
 
     public class AudioSource : Behaviour
     {
         public float volume = 1;
-        public bool loop;
-        public AudioClip clip;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
     }
 
     public class Animator : Behaviour
@@ -140,37 +127,31 @@ namespace UnityEngine
         readonly Dictionary<string, object> parameters = new();
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is true;
-        public void SetTrigger(string name) { parameters[name] = true; }
-        public void SetFloat(string name, float value) { parameters[name] = value; }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
     }
 
     public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
     public class Rigidbody : Component
     {
-        public Vector3 velocity, angularVelocity;
+        public Vector3 velocity;
         public float mass = 1;
-        public bool isKinematic;
         // No physics step: Force and Acceleration act over deltaTime.
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            if (isKinematic) return;
             if (mode == ForceMode.Force || mode == ForceMode.Impulse) force /= mass;
             velocity += mode == ForceMode.Force || mode == ForceMode.Acceleration ? force * Time.deltaTime : force;
         }
     }
 
-    public class Collider : Component { public bool isTrigger, enabled = true; }
-    public struct ContactPoint { public Vector3 normal, point; }
+    public class Collider : Component { }
+    public struct ContactPoint { public Vector3 normal; }
     public class Collision
     {
         public GameObject gameObject;
         public ContactPoint[] contacts = { };
-        public Vector3 impulse, relativeVelocity;
-        public Transform transform => gameObject?.transform;
+        public Vector3 impulse;
     }
 
-    public class Renderer : Component { public bool enabled = true, isVisible = true; }
+    public class Renderer : Component { }
 
     // Unsimulated: particles are born at rateOverTime a second while emitting, kept until Clear.
     public class ParticleSystem : Component
@@ -188,19 +169,12 @@ namespace UnityEngine
         public void Clear() { kept = 0; from = Time.time; }
     }
 
-    public class Camera : Behaviour
-    {
-        public float fieldOfView = 60;
-        public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.isActiveAndEnabled && c.tag == "MainCamera");
-    }
-
     // Public and [SerializeField] fields; no properties, no engine object references.
     public static class JsonUtility
     {
-        static readonly JsonSerializerOptions plain = Options(false), pretty = Options(true);
-        static JsonSerializerOptions Options(bool indent) => new JsonSerializerOptions
+        static readonly JsonSerializerOptions plain = new JsonSerializerOptions
         {
-            IncludeFields = true, WriteIndented = indent, IndentSize = 4,
+            IncludeFields = true,
             TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { FieldsOnly } }
         };
         static bool Skip(FieldInfo f)
@@ -223,7 +197,7 @@ namespace UnityEngine
                         ti.Properties.Add(p);
                     }
         }
-        public static string ToJson(object obj, bool prettyPrint = false) => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : plain);
+        public static string ToJson(object obj) => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), plain);
         public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, plain);
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
@@ -236,7 +210,7 @@ namespace UnityEngine
 
 namespace UnityEngine.Analytics
 {
-    public enum AnalyticsResult { Ok, NotInitialized, AnalyticsDisabled, InvalidData }
+    public enum AnalyticsResult { Ok }
 
     public static class Analytics
     {

@@ -16,12 +16,6 @@ namespace UnityEngine.EventSystems
 
     public interface IEventSystemHandler { }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-    public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
-    public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
     public interface IUpdateSelectedHandler : IEventSystemHandler { void OnUpdateSelected(BaseEventData eventData); }
 
     public class BaseEventData
@@ -36,26 +30,14 @@ namespace UnityEngine.EventSystems
         public static EventSystem current { get; set; }
         GameObject m_Selected;
         public GameObject currentSelectedGameObject => m_Selected;
-        public void SetSelectedGameObject(GameObject selected) { SetSelectedGameObject(selected, new BaseEventData(this)); }
-        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
-        {
-            if (selected == m_Selected) return;
-            Send<IDeselectHandler>(m_Selected, h => h.OnDeselect(pointer));
-            m_Selected = selected;
-            Send<ISelectHandler>(selected, h => h.OnSelect(pointer));
-        }
+        public void SetSelectedGameObject(GameObject selected) { m_Selected = selected; }
         protected override void OnEnable() { current = this; }
         protected override void OnDisable() { if (current == this) current = null; }
         protected virtual void Update()
         {
             if (current != this || m_Selected == null || !m_Selected.activeInHierarchy) return;
-            Send<IUpdateSelectedHandler>(m_Selected, h => h.OnUpdateSelected(new BaseEventData(this)));
-        }
-        // To the object's own components that implement T, skipping disabled behaviours.
-        static void Send<T>(GameObject go, Action<T> call)
-        {
-            if (go == null) return;
-            foreach (T h in go.GetComponents<T>()) if (!(h is Behaviour b) || b.isActiveAndEnabled) call(h);
+            foreach (IUpdateSelectedHandler h in m_Selected.GetComponents<IUpdateSelectedHandler>())
+                if (!(h is Behaviour b) || b.isActiveAndEnabled) h.OnUpdateSelected(new BaseEventData(this));
         }
     }
 
@@ -74,35 +56,25 @@ namespace UnityEngine
 namespace UnityEngine.UI
 {
     public class Graphic : UIBehaviour { public Color color = Color.white; }
-    public class MaskableGraphic : Graphic { }
-    public class Text : MaskableGraphic { public string text = ""; public int fontSize = 14; }
-    public class Image : MaskableGraphic { public Sprite sprite; public float fillAmount = 1; }
+    public class Text : Graphic { public string text = ""; }
+    public class Image : Graphic { public Sprite sprite; }
 
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
-        public virtual bool IsInteractable() => interactable;
     }
 
     public class Button : Selectable, IPointerClickHandler
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
-        public virtual void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) onClick.Invoke(); }
-    }
-
-    public class ToggleGroup : UIBehaviour
-    {
-        public bool allowSwitchOff;
-        public bool AnyTogglesOn() { foreach (Toggle t in FindObjectsOfType<Toggle>()) if (t.group == this && t.isOn) return true; return false; }
-        public void NotifyToggleOn(Toggle toggle) { foreach (Toggle t in FindObjectsOfType<Toggle>()) if (t != toggle && t.group == this) t.isOn = false; }
+        public virtual void OnPointerClick(PointerEventData eventData) { if (IsActive() && interactable) onClick.Invoke(); }
     }
 
     public class Toggle : Selectable, IPointerClickHandler
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged = new ToggleEvent();
-        public ToggleGroup group;
         [SerializeField] bool m_IsOn;
         public bool isOn
         {
@@ -111,16 +83,10 @@ namespace UnityEngine.UI
             {
                 if (m_IsOn == value) return;
                 m_IsOn = value;
-                // In an active group the last toggle on stays on unless the group allows all off.
-                if (group != null && group.isActiveAndEnabled && IsActive() && (m_IsOn || !group.allowSwitchOff && !group.AnyTogglesOn()))
-                {
-                    m_IsOn = true;
-                    group.NotifyToggleOn(this);
-                }
                 onValueChanged.Invoke(m_IsOn);
             }
         }
-        public virtual void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) isOn = !isOn; }
+        public virtual void OnPointerClick(PointerEventData eventData) { if (IsActive() && interactable) isOn = !isOn; }
     }
 
     public class Slider : Selectable
@@ -128,15 +94,12 @@ namespace UnityEngine.UI
         [Serializable] public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
         [SerializeField] float m_MinValue, m_MaxValue = 1, m_Value;
-        [SerializeField] bool m_WholeNumbers;
         public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value); } }
         public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value); } }
-        public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value); } }
-        public float value { get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; set => Set(value); }
+        public float value { get => m_Value; set => Set(value); }
         void Set(float v)
         {
             v = Mathf.Clamp(v, m_MinValue, m_MaxValue);
-            if (m_WholeNumbers) v = Mathf.Round(v);
             if (v == m_Value) return;
             m_Value = v;
             onValueChanged.Invoke(v);
@@ -182,7 +145,6 @@ namespace UnityEngine.UI
         protected override void Start() { RefreshShownValue(); }
     }
 
-    public class ScrollRect : UIBehaviour { public RectTransform content; public bool horizontal = true, vertical = true; }
-    public abstract class LayoutGroup : UIBehaviour { }
-    public class HorizontalLayoutGroup : LayoutGroup { public float spacing; }
+    public class ScrollRect : UIBehaviour { public RectTransform content; }
+    public class HorizontalLayoutGroup : UIBehaviour { public float spacing; }
 }
