@@ -1,6 +1,8 @@
-// A track block; DeActivate turns every block off.
 using UnityEngine;
 
+/// <summary>
+/// A track block; DeActivate turns every block off.
+/// </summary>
 public class BlockActivator : MonoBehaviour
 {
     public static void DeActivate()

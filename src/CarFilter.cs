@@ -1,4 +1,6 @@
-// The car shop's filter; a Do_not_check value, a negative era or an empty id list skips that test.
+/// <summary>
+/// The car shop's filter; a Do_not_check value, a negative era or an empty id list skips that test.
+/// </summary>
 public static class CarFilter
 {
     public enum TypeOfAspiration { Do_not_check, Natural, Turbo, Supercharged }

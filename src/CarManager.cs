@@ -1,6 +1,9 @@
-// A car's identity and shop data; Instance is the car last brought to life (the one driven or shown).
 using UnityEngine;
 
+/// <summary>
+/// A car's identity and shop data; Instance is the car last brought to life (the one driven or
+/// shown).
+/// </summary>
 public class CarManager : MonoBehaviour
 {
     public static CarManager Instance;

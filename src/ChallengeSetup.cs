@@ -1,6 +1,8 @@
-// The online start screen of a challenge; the online setup becomes the race being run.
 using UnityEngine;
 
+/// <summary>
+/// The online start screen of a challenge; the online setup becomes the race being run.
+/// </summary>
 public class ChallengeSetup : MonoBehaviour
 {
     public int Challenge_ID;

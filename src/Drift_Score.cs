@@ -1,6 +1,8 @@
-// The race's drift score counter.
 using UnityEngine;
 
+/// <summary>
+/// The race's drift score counter.
+/// </summary>
 public class Drift_Score : MonoBehaviour
 {
     public static Drift_Score Instance;

@@ -1,6 +1,9 @@
-// The replay drone: follows Target at a varying distance with random drifting offsets, turning and rolling smoothly.
 using UnityEngine;
 
+/// <summary>
+/// The replay drone: follows Target at a varying distance with random drifting offsets, turning and
+/// rolling smoothly.
+/// </summary>
 public class DroneCamera : MonoBehaviour
 {
     internal static DroneCamera Instance;

@@ -1,9 +1,11 @@
-// The game's settings, data look-ups and scene loading.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
+/// <summary>
+/// The game's settings, data look-ups and scene loading.
+/// </summary>
 public static class GameEnvironment
 {
     public static float SoundVolume = 1, MusicVolume = 1, GyroSens = 1, WheelSens = 1, ParticleSettings = 1;

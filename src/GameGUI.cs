@@ -1,8 +1,10 @@
-// The race screen: pause state, top bar, lap text, finish panel and its menu/restart buttons.
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
+/// <summary>
+/// The race screen: pause state, top bar, lap text, finish panel and its menu/restart buttons.
+/// </summary>
 public class GameGUI : MonoBehaviour
 {
     public static GameGUI Instance;

@@ -1,6 +1,8 @@
-// The game's manager, kept across loads: money, the selected car, the menu car and the music.
 using UnityEngine;
 
+/// <summary>
+/// The game's manager, kept across loads: money, the selected car, the menu car and the music.
+/// </summary>
 public class GameManager : MonoBehaviour
 {
     public static GameManager Instance;

@@ -1,7 +1,9 @@
-// The menu's buttons bar; Start (called again after login) shows the player's money.
 using UnityEngine;
 using UnityEngine.UI;
 
+/// <summary>
+/// The menu's buttons bar; Start (called again after login) shows the player's money.
+/// </summary>
 public class Menu_Buttons : MonoBehaviour
 {
     public static Menu_Buttons Instance;

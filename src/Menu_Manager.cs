@@ -1,6 +1,8 @@
-// Switches the menu's screens.
 using UnityEngine;
 
+/// <summary>
+/// Switches the menu's screens.
+/// </summary>
 public class Menu_Manager : MonoBehaviour
 {
     public static Menu_Manager Instance;

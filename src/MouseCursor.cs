@@ -1,6 +1,8 @@
-// Shows or hides the mouse cursor.
 using UnityEngine;
 
+/// <summary>
+/// Shows or hides the mouse cursor.
+/// </summary>
 public class MouseCursor : MonoBehaviour
 {
     public static MouseCursor Instance;

@@ -1,6 +1,8 @@
-// The game's saved data, kept straight in PlayerPrefs under the same keys.
 using UnityEngine;
 
+/// <summary>
+/// The game's saved data, kept straight in PlayerPrefs under the same keys.
+/// </summary>
 public static class MyPlayerPrefs
 {
     public static int GetInt(string key, int def = 0) { return PlayerPrefs.GetInt(key, def); }

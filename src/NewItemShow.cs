@@ -1,7 +1,9 @@
-// The "new item" pop-up (Resources prefab "NewItemShow").
 using UnityEngine;
 using UnityEngine.UI;
 
+/// <summary>
+/// The "new item" pop-up (Resources prefab "NewItemShow").
+/// </summary>
 public class NewItemShow : MonoBehaviour
 {
     public Text Title;

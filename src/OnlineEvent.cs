@@ -1,6 +1,8 @@
-// The menu's online event entry; its button shows only with a connection.
 using UnityEngine;
 
+/// <summary>
+/// The menu's online event entry; its button shows only with a connection.
+/// </summary>
 public class OnlineEvent : MonoBehaviour
 {
     public static OnlineEvent Instance;

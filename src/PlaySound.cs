@@ -1,6 +1,8 @@
-// Plays and stops one sound: its own AudioSource unless another is set.
 using UnityEngine;
 
+/// <summary>
+/// Plays and stops one sound: its own AudioSource unless another is set.
+/// </summary>
 public class PlaySound : MonoBehaviour
 {
     public AudioSource pAS;

@@ -1,8 +1,11 @@
-// An event day's race button: locked while its unlock timer runs or a blocker challenge is not complete.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
 
+/// <summary>
+/// An event day's race button: locked while its unlock timer runs or a blocker challenge is not
+/// complete.
+/// </summary>
 public class RaceBlock : MonoBehaviour
 {
     public UI_Timer TimerLock;

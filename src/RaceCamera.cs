@@ -1,6 +1,8 @@
-// A trackside camera that CameraManager switches to by the target's distance.
 using UnityEngine;
 
+/// <summary>
+/// A trackside camera that CameraManager switches to by the target's distance.
+/// </summary>
 public class RaceCamera : MonoBehaviour
 {
     public float Distance = 50;

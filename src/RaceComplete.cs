@@ -1,8 +1,10 @@
-// A completion cap: shows CompleteObj when its challenge is complete.
 using UnityEngine;
 
 namespace MelmeFen_CarShop
 {
+    /// <summary>
+    /// A completion cap: shows CompleteObj when its challenge is complete.
+    /// </summary>
     public class RaceComplete : MonoBehaviour
     {
         public int Challenge_ID;

@@ -1,4 +1,6 @@
-// State of the race being run.
+/// <summary>
+/// State of the race being run.
+/// </summary>
 public static class RaceEnvironment
 {
     public class CurrentRace { public RaceSetup Race = new RaceSetup(); }

@@ -1,9 +1,11 @@
-// The ghost's record (loaded from UI_Online.TrackData) and its playback on the replay's car.
 using System;
 using System.Collections;
 using System.Text;
 using UnityEngine;
 
+/// <summary>
+/// The ghost's record (loaded from UI_Online.TrackData) and its playback on the replay's car.
+/// </summary>
 public class RaceRecorder : MonoBehaviour
 {
     [Serializable] public class Frame { public float Time; public Vector3 Position; public Quaternion Rotation; }

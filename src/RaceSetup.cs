@@ -1,7 +1,9 @@
-// One race of the race list or of the server's online setup.
 using System;
 using UnityEngine;
 
+/// <summary>
+/// One race of the race list or of the server's online setup.
+/// </summary>
 [Serializable]
 public class RaceSetup
 {

@@ -1,6 +1,8 @@
-// An on-screen control the player can move; its position is saved as "<name>_PosX"/"<name>_PosY".
 using UnityEngine;
 
+/// <summary>
+/// An on-screen control the player can move; its position is saved as "<name>_PosX"/"<name>_PosY".
+/// </summary>
 public class UIPositionSetting : MonoBehaviour
 {
     public static void SettingPos()

@@ -1,4 +1,3 @@
-// The game's client of its online server: account, weekly top list, online setup and ghosts; answers arrive on the main thread.
 using System;
 using System.Collections;
 using System.Net.Http;
@@ -6,6 +5,10 @@ using System.Text;
 using System.Threading.Tasks;
 using UnityEngine;
 
+/// <summary>
+/// The game's client of its online server: account, weekly top list, online setup and ghosts;
+/// answers arrive on the main thread.
+/// </summary>
 public class UserService : MonoBehaviour
 {
     internal static UserService Instance;
