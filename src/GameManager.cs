@@ -31,6 +31,18 @@ public class GameManager : MonoBehaviour
         Selected_Car_ID = MyPlayerPrefs.GetInt("Selected_Car_ID", 0);
     }
 
+    // The money is stored under the key Start reads when the app pauses or quits.
+    void OnApplicationPause(bool pause)
+    {
+        if (pause) OnApplicationQuit();
+    }
+
+    void OnApplicationQuit()
+    {
+        MyPlayerPrefs.SetInt("Player_Money", Player_Money);
+        MyPlayerPrefs.Save();
+    }
+
     public void Main_Menu_Car_Spawn()
     {
         if (Current_Shown_Car) Destroy(Current_Shown_Car);

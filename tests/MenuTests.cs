@@ -140,6 +140,15 @@ public class MenuTests : HostTest
 		Host.Click(r.gameObject);
 		foreach (var f in new[] { false, true, true }) Host.Send("OnApplicationFocus", f);
 		Assert.Equal(150, gm.Player_Money);
+		foreach (var m in new[] { "OnApplicationPause", "OnApplicationQuit" })
+		{
+			gm.Player_Money++;
+			Host.Send(m, true);
+			GameManager.DestroyImmediate(gm.gameObject);
+			gm = In<GameManager>();
+			Host.Frame();
+		}
+		Assert.Equal(152, gm.Player_Money);
 		var list = mm.Deals_Menu.GetComponent<ScrollRect>().content;
 		list.anchoredPosition = new Vector2(5, 30);
 		r.GoToSale();
