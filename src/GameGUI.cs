@@ -49,6 +49,7 @@ public class GameGUI : MonoBehaviour
 
     public void Finish()
     {
+        if (Drift_Score.Instance) RaceEnvironment.RaceScore = (int)Drift_Score.Instance.Score;
         FinishPanel.SetActive(true);
     }
 

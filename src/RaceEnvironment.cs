@@ -3,7 +3,12 @@
 /// </summary>
 public static class RaceEnvironment
 {
-    public class CurrentRace { public RaceSetup Race = new RaceSetup(); }
+    public class CurrentRace
+    {
+        RaceSetup race = new RaceSetup();
+        // The race being set gives its lap count to Laps.
+        public RaceSetup Race { get { return race; } set { race = value; Laps = value.Laps; } }
+    }
 
     public static bool isRace;
     public static int Laps;

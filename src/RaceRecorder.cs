@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class RaceRecorder : MonoBehaviour
 {
-    [Serializable] public class Frame { public float Time; public Vector3 Position; public Quaternion Rotation; }
+    [Serializable] public class Frame { public float Time; public Vector3 Position; public Quaternion Rotation; public bool Smoke; }
     [Serializable] public class Record { public string Name; public int CarId; public int Scores; public Frame[] Frames; }
 
     internal static RaceRecorder Instance;
@@ -27,7 +27,7 @@ public class RaceRecorder : MonoBehaviour
         Instance = this;
     }
 
-    // The record is UTF-8 JSON: {"Name":..,"CarId":..,"Scores":..,"Frames":[{"Time":..,"Position":{..},"Rotation":{..}}, ..]}
+    // The record is UTF-8 JSON: {"Name":..,"CarId":..,"Scores":..,"Frames":[{"Time":..,"Position":{..},"Rotation":{..},"Smoke":..}, ..]}
     public IEnumerator LoadRecord()
     {
         byte[] data = UI_Online.TrackData;
@@ -49,9 +49,11 @@ public class RaceRecorder : MonoBehaviour
             GhostRacer g = FindObjectOfType<GhostRacer>();
             if (!g) return;
             PlayRacer = g.gameObject;
+            g.ClearSmoke();
             playTime = 0;
             idx = 0;
-            CameraManager.Target = PlayRacer.transform;
+            // In a race the ghost drives beside the player's car, which keeps the cameras.
+            if (!CarManager.Instance) CameraManager.Target = PlayRacer.transform;
         }
         else playTime += Time.deltaTime;
         while (idx < Frames.Length - 2 && Frames[idx + 1].Time <= playTime) idx++;
@@ -59,5 +61,6 @@ public class RaceRecorder : MonoBehaviour
         float k = b.Time > a.Time ? Mathf.Clamp01((playTime - a.Time) / (b.Time - a.Time)) : 1;
         PlayRacer.transform.position = Vector3.Lerp(a.Position, b.Position, k);
         PlayRacer.transform.rotation = Quaternion.Slerp(a.Rotation, b.Rotation, k);
+        PlayRacer.GetComponent<GhostRacer>().Smoke(a.Smoke);
     }
 }

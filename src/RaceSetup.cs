@@ -14,6 +14,7 @@ public class RaceSetup
     public ComplicacySetup[] Complicacy;
     public string OnlineBonus;
     public bool OnLine;
+    public int Laps;
 }
 
 [Serializable]

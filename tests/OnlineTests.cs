@@ -32,21 +32,23 @@ public class OnlineTests : HostTest
     (u.ServerUrl, UserService.Token) = (url, "");
     if (mail != null) { u.Login(mail, pw); RunUntil(() => UserService.Token != ""); u.GetUserData(); RunUntil(() => PlayerPrefs.HasKey("CurentName")); }
     PlayerPrefs.SetString("Token", UserService.Token);
-    UI<RaceRecorder>("");
-    UI_Online o = null;
-    Host.Build(() =>
+    GameObject Btn(Component c, string m, string n = "B") { var b = UI<Button>(n, c.transform); b.onClick.AddPersistentListener(c, m); return b.gameObject; }
+    var ls = Host.Prefab(null, () => UI("LS"));
+    var ghost = Host.Prefab(null, () =>
     {
-      UI<Main_Menu_Controller_New>("C").Main_Menu = menu = UI("M");
-      var t = UI<UI_Pnl_Top>("T");
-      t.PilotName = UI<Text>("P", (top = t.gameObject).transform);
-      var r = (o = UI<UI_Online>("O")).transform;
-      GameObject Btn(string m) { var b = UI<Button>(m, r); b.onClick.AddPersistentListener(o, m); return b.gameObject; }
-      o.PlayBtn = Btn("BtnStart"); Btn("BtnClose");
+      var g = UI<GhostRacer>("");
+      g.FL = g.FR = g.FLWheel = g.FRWheel = g.RLWheel = g.RRWheel = UI("", g.transform).transform;
+      return g.gameObject;
+    });
+    var online = Host.Prefab(null, () =>
+    {
+      var o = UI<UI_Online>("O"); var r = o.transform;
+      o.PlayBtn = Btn(o, "BtnStart", "BtnStart"); Btn(o, "BtnClose", "BtnClose");
       o.TopList = UI("L", r); o.TopListLoading = UI("TL", r); o.Error = UI("E", r, false); o.VerError = UI("V", r, false); o.Loading = UI("Ld", r);
       (o.WeekNom = UI<Text>("W", r)).text = "Online.Week";
       o.PrizeImage = UI<Image>("I", r);
-      o.StartUI = Host.Prefab(null, () => UI<ChallengeSetup>("S").gameObject);
-      o.LoadingPref = Host.Prefab(null, () => UI("LS"));
+      o.StartUI = Host.Prefab(null, () => { var c = UI<ChallengeSetup>("S"); c.LoadingPref = ls; Btn(c, "StartRace"); return c.gameObject; });
+      o.LoadingPref = ls;
       for (int i = 0; i < 6; i++)
       {
         var l = UI<UI_Online_Line>("R", o.TopList.transform); var x = l.transform;
@@ -54,7 +56,29 @@ public class OnlineTests : HostTest
         l.View = UI<Button>("V", x); l.Race = UI<Button>("R", x);
         l.Platform = "abcd".Select(_ => UI("", x)).ToArray();
       }
+      return o.gameObject;
     });
+    Host.Scene("MainMenu", () =>
+    {
+      UI<RaceRecorder>("").RePlayPref = ghost;
+      UI<Main_Menu_Controller_New>("C").Main_Menu = menu = UI("M");
+      var t = UI<UI_Pnl_Top>("T");
+      t.PilotName = UI<Text>("P", (top = t.gameObject).transform);
+      var e = UI<OnlineEvent>("E"); e.OnlinePref = online; Btn(e, "OpenOnline");
+    });
+    Host.Scene("Track1", () =>
+    {
+      UI<CarManager>(""); UI<LapCounter>("");
+      var g = UI<GameGUI>(""); g.Laps = UI<Text>("", UI("").transform);
+      UI<RCC>("").CarControlUI = UI("");
+      UI<RCC_Camera>("").pivot = UI("");
+      UI<Drift_Score>(""); UI<AudioSource>("");
+    });
+    Host.Scene("Track1_Easy", () => UI("Easy"));
+    RaceEnvironment.OpenOnline = false;
+    SceneManager.LoadScene("MainMenu");
+    Host.Click(GameObject.Find("B"));
+    var o = Object.FindObjectOfType<UI_Online>();
     RunUntil(() => !o.TopListLoading.activeSelf | o.Error.activeSelf | o.VerError.activeSelf);
     return o;
   }
@@ -97,11 +121,16 @@ public class OnlineTests : HostTest
     using var s = new Server();
     var on = Open(s.Url, "drift@example.com", "drift2");
     Host.Click(on.PlayBtn);
-    Assert.Equal(on.Challenge_ID, Started().Challenge_ID);
+    var c = Started();
+    Assert.Equal(on.Challenge_ID, c.Challenge_ID);
     var r = RaceRecorder.Instance;
     Assert.Equal("Speedy1950", r.Name + r.CarId + r.Scores);
-    Host.Scene("R", () => { }); SceneManager.LoadScene("R");
-    Assert.True(r);
+    Host.Click(c.transform.Find("B").gameObject);
+    RunUntil(() => r.PlayRacer);
+    Host.Run(1);
+    Assert.Equal(15, r.PlayRacer.transform.position.z, 0);
+    Assert.True(CarManager.Instance && GameObject.Find("Easy"));
+    Assert.Equal("1/2", GameGUI.Instance.Laps.text);
   }
 
   [Fact]
@@ -130,12 +159,6 @@ public class OnlineTests : HostTest
     using var s = new Server();
     var on = Open(s.Url);
     var rec = RaceRecorder.Instance;
-    rec.RePlayPref = Host.Prefab(null, () =>
-    {
-      var g = UI<GhostRacer>("");
-      g.FL = g.FR = g.FLWheel = g.FRWheel = g.RLWheel = g.RRWheel = UI("", g.transform).transform;
-      return g.gameObject;
-    });
     Host.Prefab("DroneCamera", () =>
     {
       var d = UI<DroneCamera>("");
@@ -144,14 +167,6 @@ public class OnlineTests : HostTest
       d.CameraPos = UI("", d.transform).transform;
       return d.gameObject;
     });
-    Host.Scene("Track1", () =>
-    {
-      UI<CarManager>(""); UI<GameGUI>("");
-      UI<RCC>("").CarControlUI = UI("");
-      UI<RCC_Camera>("").pivot = UI("");
-      UI<Drift_Score>(""); UI<AudioSource>("");
-    });
-    Host.Scene("Track1_Easy", () => UI("Easy"));
     Host.Click(on.TopListItems[0].View.gameObject);
     RunUntil(() => RaceEnvironment.isLoading);
     Assert.True(GameObject.Find("LS(Clone)"));
@@ -164,6 +179,9 @@ public class OnlineTests : HostTest
     Assert.True(GameObject.Find("Easy") && !GameObject.Find("LS(Clone)") && !Object.FindObjectOfType<CarManager>());
     Assert.False(GameGUI.Instance.gameObject.activeSelf || RCC.Instance.CarControlUI.activeSelf);
     Assert.Equal(new[] { 0f, 1f }, Object.FindObjectsOfType<AudioSource>().Select(a => a.volume));
+    SceneManager.LoadScene("MainMenu");
+    Host.Frame();
+    Assert.True(UI_Online.Instance && !RaceEnvironment.OpenOnline);
   }
 
   [Fact]
@@ -174,17 +192,25 @@ public class OnlineTests : HostTest
     PlayerPrefs.SetInt("Selected_Car_ID", 2);
     PlayerPrefs.SetInt("Player_Money", 500);
     PlayerPrefs.SetString("CurentName", "Me");
-    UI<GameManager>(""); UI<CarManager>("").Car_ID = 1;
+    UI<GameManager>("");
     var rec = UI<RaceRecorder>("");
-    (rec.Name, rec.CarId, rec.Scores) = ("Speedy", 2, 100);
-    foreach (var (score, win) in new[] { (120, true), (80, false), (100, false) })
+    (rec.Name, rec.CarId, rec.Scores) = ("Speedy", 2, 50);
+    // Five seconds' driving: sliding at 12 or at 10 (a tie), too slow, straight on.
+    foreach (var (v, score) in new[] { (Vector3.right * 12, 60), (Vector3.right * 10, 50), (Vector3.right * 4, 0), (Vector3.forward * 30, 0) })
     {
-      (RaceEnvironment.RaceScore, RaceEnvironment.OpenOnline) = (score, false);
-      var f = UI<OnlineFinish>("F");
+      RaceEnvironment.OpenOnline = false;
+      var car = UI<Rigidbody>("");
+      (car.velocity, car.gameObject.AddComponent<CarManager>().Car_ID) = (v, 1);
+      var gui = UI<GameGUI>(""); UI<Drift_Score>("");
+      var f = UI<OnlineFinish>("F", (gui.FinishPanel = UI("P", null, false)).transform);
       var o = "abcdef".Select(_ => UI("", f.transform)).ToArray();
       (f.LocWin, f.LocLoose, f.Win, f.Loose, f.Up, f.Down) = (o[0], o[1], o[2], o[3], o[4], o[5]);
       f.LocalTime = f.GhostTime = UI<Text>("", f.transform);
+      Host.Run(5, .25f);
+      gui.Finish();
       Host.Frame();
+      bool win = score > 50;
+      Assert.Equal(score, RaceEnvironment.RaceScore);
       Assert.Equal(new[] { win, !win, !win, win, win, !win }, o.Select(g => g.activeSelf));
       Assert.True(RaceEnvironment.OpenOnline);
       Assert.Contains("Analytics.CustomEvent Final_check Win=" + win + ", Race=Online, CarId=2, Credits=500", log);

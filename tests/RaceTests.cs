@@ -12,7 +12,7 @@ public class RaceTests : HostTest
     [Fact]
     public void LapsCountBackUndoesLastFinishes_NewCounterReplaces()
     {
-        RaceEnvironment.isRace = true; RaceEnvironment.Laps = 2;
+        RaceEnvironment.isRace = true; RaceEnvironment.Setup.Race = new RaceSetup { Laps = 2 };
         var lc = G<LapCounter>("Line"); lc.transform.rotation = Quaternion.Euler(0, 90, 0);
         Host.Frame();
         var gui = G<GameGUI>("GUI"); var box = N("Box"); box.gameObject.SetActive(false);
@@ -28,7 +28,7 @@ public class RaceTests : HostTest
         X(5);
         Assert.Equal("1/2 1/2 1/2 2/2 2/2 1/2 2/2 3/2", s);
         Assert.True(gui.FinishPanel.activeSelf);
-        RaceEnvironment.Laps = 0; var b = G<LapCounter>("B"); Host.Frame();
+        RaceEnvironment.Setup.Race = new RaceSetup(); var b = G<LapCounter>("B"); Host.Frame();
         Assert.False(lc || b);
     }
     [Fact]
@@ -81,8 +81,11 @@ public class RaceTests : HostTest
         Assert.Equal(45, g.FR.localEulerAngles.y, 1);
         Time.timeScale = 0; var w = g.FLWheel.localRotation; t.position += t.forward; Host.Frame();
         Assert.Equal(w, g.FLWheel.localRotation);
-        Assert.True(ps.particleCount > 0); g.ClearSmoke(); Assert.Equal(0, ps.particleCount);
-        g.Smoke(false); Assert.False(ps.isEmitting); g.Smoke(true); Assert.True(ps.isEmitting);
+        Assert.True(ps.particleCount > 0); Time.timeScale = 1;
+        RaceRecorder.Frame F(float s, bool on) => new() { Time = s, Rotation = t.rotation, Smoke = on };
+        G<RaceRecorder>("R").Frames = new[] { F(0, true), F(1, false), F(2, false) };
+        Host.Frame(); Assert.True(ps.isEmitting && ps.particleCount == 0);
+        Host.Run(1.1f); Assert.False(ps.isEmitting);
     }
     [Fact]
     public void FlareFacesPointsSound()
