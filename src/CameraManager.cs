@@ -29,8 +29,8 @@ public class CameraManager : MonoBehaviour
         {
             if (cam != CurCam)
             {
-                // Switches to the first other camera whose Distance is less than the target's
-                // distance from it, so cameras are tried in registration order.
+                // Switches to each other camera whose Distance is less than the target's distance
+                // from it, in registration order, so the last of them holds the view each frame.
                 if (cam.Distance < Vector3.Distance(cam.transform.position, Target.position))
                 {
                     if (CurCam)

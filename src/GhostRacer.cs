@@ -39,7 +39,7 @@ public class GhostRacer : MonoBehaviour
         Vector3 v = transform.InverseTransformDirection(transform.position - last);
         // Yaw change times YAngleSpeed, mirrored in reverse and clamped to ±45, e.g. a 1° turn
         // times 25 gives 25.
-        float g = Mathf.Clamp((transform.rotation.eulerAngles.y - lastRot.eulerAngles.y) * YAngleSpeed * Mathf.Sign(v.z), -45, 45);
+        float g = Mathf.Clamp(Mathf.DeltaAngle(lastRot.eulerAngles.y, transform.rotation.eulerAngles.y) * YAngleSpeed * Mathf.Sign(v.z), -45, 45);
         // Moves 30% toward the target each frame to smooth the steering.
         Quaternion YRot = Quaternion.Lerp(FL.localRotation, Quaternion.Euler(0, g, 0), 0.3f);
         // Spin is forward travel times AngleSpeed, e.g. 0.2 times 50 gives 10° this frame.

@@ -36,8 +36,8 @@ public class ProEvents : MonoBehaviour
         if (w % 2 != 0)
         {
             // w/2f%2 alternates the two race sets every event week: w=0 uses set 0, w=2 set 1, w=4
-            // set 0.
-            if(w/2f%2==0)
+            // set 0. A rest week shows the coming week's picture: after set 0 (w=1) it shows set 1.
+            if(w/2%2==0)
                 Pic.sprite = WeekPic[1];
             else
                 Pic.sprite = WeekPic[0];

@@ -69,11 +69,12 @@ public class RatioFitter : MonoBehaviour
 		case FitType.ChangeHeight:
 			rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, rect.rect.width / ratio);
 			break;
+		// The children are hidden, not this object, so Update keeps running and shows them again.
 		case FitType.HideIfLess:
-			base.gameObject.SetActive(num < ratio);
+			foreach (Transform item in base.transform) item.gameObject.SetActive(num < ratio);
 			break;
 		case FitType.HideIfMore:
-			base.gameObject.SetActive(num > ratio);
+			foreach (Transform item in base.transform) item.gameObject.SetActive(num > ratio);
 			break;
 		case FitType.CalcContentWidth:
 			StartCoroutine(CalcContentWidth());
@@ -90,14 +91,17 @@ public class RatioFitter : MonoBehaviour
 		{
 			if (item.gameObject.activeSelf)
 			{
-				// Spacing is added after every active child, so the total holds one gap more than
-				// needed.
+				// Spacing is added after every active child; the last gap is taken off below.
 				num += item.rect.width * item.localScale.x;
 				if ((bool)Horizontal)
 				{
 					num += Horizontal.spacing;
 				}
 			}
+		}
+		if ((bool)Horizontal && num > 0f)
+		{
+			num -= Horizontal.spacing;
 		}
 		rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, num);
 	}

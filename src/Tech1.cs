@@ -14,11 +14,14 @@ public class Tech1 : MonoBehaviour
 
 
     private float tsc;
+    private bool ui;
 
     RCC_CarControllerV3 controller;
     void OnDisable()
     {
         GameGUI.Pause = false;
+        // Shows the car controls again only if they were shown on open; a replay keeps them hidden.
+        RCC.Instance.CarControlUI.SetActive(ui);
         // Restores the time scale saved on open, so a replay running at a changed speed resumes at
         // that speed instead of 1.
         Time.timeScale = tsc;
@@ -27,6 +30,7 @@ public class Tech1 : MonoBehaviour
     void OnEnable()
     {
         GameGUI.Pause = true;
+        ui = RCC.Instance.CarControlUI.activeSelf;
         RCC.Instance.CarControlUI.SetActive(false);
         // Saved before zeroing, because OnDisable puts this value back.
         tsc = Time.timeScale;

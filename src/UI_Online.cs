@@ -45,6 +45,7 @@ public class UI_Online : MonoBehaviour
         UserService.OnGetOnlineSetup -= GetSetup;
         UserService.OnError -= InetError;
         UserService.OnGetGhost -= GetTrack;
+        UserService.OnGetOnlineSetup -= GetCurrentBonus;
         if (Main_Menu_Controller_New.Instance && Main_Menu_Controller_New.Instance.Main_Menu != null)
         {
             Main_Menu_Controller_New.Instance.Main_Menu.SetActive(true);
@@ -145,8 +146,8 @@ public class UI_Online : MonoBehaviour
         UserService.OnGetOnlineSetup += GetSetup;
         UserService.Instance.LoadOnLineSetup(Challenge_ID);
         while (TrackIsLoading) yield return null;
-        // Reached only when the setup request returned no data.
-        if (UserService.Instance.OnlineSetup == null) yield break;
+        // Reached only when the setup request returned no data, shown as a setup error.
+        if (UserService.Instance.OnlineSetup == null) { SetupError(""); yield break; }
         yield return new WaitForSecondsRealtime(1);
         UserService.OnError += InetError;
         UserService.OnGetGhost += GetTrack;
@@ -194,8 +195,9 @@ public class UI_Online : MonoBehaviour
     void GetTopList(UserService.TopListItem[] Top)
     {
         TopListLoading.SetActive(false);
-        PlayBtn.SetActive(true);
-        // A null list still shows the play button and still requests the challenge setup below.
+        // A null list has no ghost to race, so the play button is hidden; the challenge setup below
+        // is still requested.
+        PlayBtn.SetActive(Top != null);
         if (Top != null)
         {
             LastTop = Top;
@@ -239,6 +241,7 @@ public class UI_Online : MonoBehaviour
                         TopListItems[j].Platform[0].SetActive(GameEnvironment.GetPlatform() == 8);
                         TopListItems[j].Platform[1].SetActive(GameEnvironment.GetPlatform() == 11);
                         TopListItems[j].Platform[2].SetActive(GameEnvironment.GetPlatform() == 1000);
+                        TopListItems[j].Platform[3].SetActive(GameEnvironment.GetPlatform() == 32);
                         Debug.LogFormat("Bonus!!!! : {0}", Top[i].Bonus);
                         if (!string.IsNullOrEmpty(Top[i].Bonus))
                         {
@@ -369,7 +372,7 @@ public class UI_Online : MonoBehaviour
         TrackIsLoading = true;
         UserService.Instance.LoadOnLineSetup(Challenge_ID);
         while (TrackIsLoading) yield return null;
-        if (UserService.Instance.OnlineSetup == null) yield break;
+        if (UserService.Instance.OnlineSetup == null) { SetupError(""); yield break; }
         yield return new WaitForSecondsRealtime(1);
         TrackIsLoading = true;
         UserService.OnGetGhost += GetTrack;

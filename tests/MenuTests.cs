@@ -195,8 +195,9 @@ public class MenuTests : HostTest
 			In<RatioFitter>(f => { (f.Type, f.ratio) = (t, r); Size(f, w, h); kids?.Invoke(f.transform); });
 		var cw = R(F.ChangeWidth, 0, 200, 100);
 		var ch = R(F.ChangeHeight, 2, 300, 100);
-		var less = R(F.HideIfLess, 1, 50, 100);
-		var more = R(F.HideIfMore, 1, 200, 100);
+		var less = R(F.HideIfLess, 1, 50, 100, k => UI("k", k));
+		var more = R(F.HideIfMore, 1, 200, 100, k => UI("k", k));
+		bool Shown(Component c) => c.transform.Find("k").gameObject.activeInHierarchy;
 		var sum = R(F.CalcContentWidth, 1, 10, 10, s =>
 		{
 			s.gameObject.AddComponent<HorizontalLayoutGroup>().spacing = 5;
@@ -207,8 +208,8 @@ public class MenuTests : HostTest
 		});
 		Host.Frames(2);
 		Assert.Equal(150, Rt(ch).sizeDelta.y);
-		Assert.True(less.gameObject.activeSelf && more.gameObject.activeSelf);
-		Assert.Equal(60, Rt(sum).sizeDelta.x);
+		Assert.True(Shown(less) && Shown(more));
+		Assert.Equal(55, Rt(sum).sizeDelta.x);
 		Size(cw, 200, 50);
 		Size(ch, 400, 150);
 		Size(less, 100, 20);
@@ -216,7 +217,9 @@ public class MenuTests : HostTest
 		Host.Frame();
 		Assert.Equal(100, Rt(cw).sizeDelta.x);
 		Assert.Equal(200, Rt(ch).sizeDelta.y);
-		Assert.False(less.gameObject.activeSelf || more.gameObject.activeSelf);
+		Assert.False(Shown(less) || Shown(more));
+		Size(less, 50, 100); Host.Frame();
+		Assert.True(Shown(less));
 	}
 
 	[Fact]

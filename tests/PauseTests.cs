@@ -148,7 +148,7 @@ public class PauseTests : HostTest
 		Equal((true, 0f, 0f), St());
 		for (int i = 0; i < 15; i++) { Edit(f[i], f[i].text + "0"); Equal(10f * (i + 1), v[i].GetValue(d)); }
 		t.gameObject.SetActive(false);
-		Equal((false, .25f, .5f), St());
+		Equal(((false, .25f, .5f), true), (St(), RCC.Instance.CarControlUI.activeSelf));
 	}
 
 	[Fact]

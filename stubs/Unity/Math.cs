@@ -169,6 +169,7 @@ public static class Mathf
     public static float Abs(float f) => Math.Abs(f);
     public static float Sign(float f) => f >= 0 ? 1 : -1;
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+    public static float DeltaAngle(float current, float target) => ((target - current) % 360 + 540) % 360 - 180;
 }
 
 public static class Random
