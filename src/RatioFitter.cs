@@ -31,7 +31,7 @@ public class RatioFitter : MonoBehaviour
 	{
 		// Casting to RectTransform throws if the object has a plain Transform, so this must sit
 		// under a Canvas.
-		rect = (RectTransform)base.transform;
+		rect = (RectTransform)transform;
 		// A ratio of zero means "take the current shape", e.g. 200 by 100 gives 2.
 		if (ratio == 0f)
 		{
@@ -46,24 +46,24 @@ public class RatioFitter : MonoBehaviour
 		{
 			return;
 		}
-		float num = rect.rect.width / rect.rect.height;
+		float shape = rect.rect.width / rect.rect.height;
 		// Work is redone only when the shape moves by more than 0.1, so small jitter and our own
 		// resizing do not loop.
-		if (!(Mathf.Abs(num - CalcRatio) > 0.1f))
+		if (Mathf.Abs(shape - CalcRatio) <= 0.1f)
 		{
 			return;
 		}
-		CalcRatio = num;
+		CalcRatio = shape;
 		switch (Type)
 		{
 		case FitType.ChangeWidth:
 		{
-			float num3 = rect.rect.height * ratio;
+			float width = rect.rect.height * ratio;
 			if (MinWidth > 0f)
 			{
-				num3 = Math.Max(MinWidth, num3);
+				width = Math.Max(MinWidth, width);
 			}
-			rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, num3);
+			rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, width);
 			break;
 		}
 		case FitType.ChangeHeight:
@@ -71,10 +71,10 @@ public class RatioFitter : MonoBehaviour
 			break;
 		// The children are hidden, not this object, so Update keeps running and shows them again.
 		case FitType.HideIfLess:
-			foreach (Transform item in base.transform) item.gameObject.SetActive(num < ratio);
+			foreach (Transform item in transform) item.gameObject.SetActive(shape < ratio);
 			break;
 		case FitType.HideIfMore:
-			foreach (Transform item in base.transform) item.gameObject.SetActive(num > ratio);
+			foreach (Transform item in transform) item.gameObject.SetActive(shape > ratio);
 			break;
 		case FitType.CalcContentWidth:
 			StartCoroutine(CalcContentWidth());
@@ -86,23 +86,23 @@ public class RatioFitter : MonoBehaviour
 	{
 		// Waits one frame so children's sizes are settled before summing.
 		yield return null;
-		float num = 0f;
-		foreach (RectTransform item in base.transform)
+		float width = 0f;
+		foreach (RectTransform item in transform)
 		{
 			if (item.gameObject.activeSelf)
 			{
 				// Spacing is added after every active child; the last gap is taken off below.
-				num += item.rect.width * item.localScale.x;
-				if ((bool)Horizontal)
+				width += item.rect.width * item.localScale.x;
+				if (Horizontal)
 				{
-					num += Horizontal.spacing;
+					width += Horizontal.spacing;
 				}
 			}
 		}
-		if ((bool)Horizontal && num > 0f)
+		if (Horizontal && width > 0f)
 		{
-			num -= Horizontal.spacing;
+			width -= Horizontal.spacing;
 		}
-		rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, num);
+		rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, width);
 	}
 }

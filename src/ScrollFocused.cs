@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-public class ScrollFocused : MonoBehaviour, IUpdateSelectedHandler, IEventSystemHandler
+public class ScrollFocused : MonoBehaviour, IUpdateSelectedHandler
 {
 	public ScrollRect Scroll;
 
@@ -54,51 +54,51 @@ public class ScrollFocused : MonoBehaviour, IUpdateSelectedHandler, IEventSystem
 		{
 			yield return null;
 		}
-		EventSystem.current.SetSelectedGameObject(base.gameObject);
+		EventSystem.current.SetSelectedGameObject(gameObject);
 	}
 
 	private void Update()
 	{
-		if (GamePadService.GamePadConnected && !(EventSystem.current == null) && FocusOnEnable && !EventSystem.current.currentSelectedGameObject)
+		if (GamePadService.GamePadConnected && EventSystem.current != null && FocusOnEnable && !EventSystem.current.currentSelectedGameObject)
 		{
-			EventSystem.current.SetSelectedGameObject(base.gameObject);
+			EventSystem.current.SetSelectedGameObject(gameObject);
 		}
 	}
 
 	public void OnUpdateSelected(BaseEventData eventData)
 	{
-		if (!Scroll || current == base.gameObject)
+		if (!Scroll || current == gameObject)
 		{
 			return;
 		}
-		current = base.gameObject;
-		RectTransform obj = (RectTransform)base.transform;
-		RectTransform rectTransform = (RectTransform)Scroll.transform;
+		current = gameObject;
+		RectTransform item = (RectTransform)transform;
+		RectTransform view = (RectTransform)Scroll.transform;
 		float scaleFactor = GetComponentInParent<Canvas>().scaleFactor;
-		float num = obj.position.x;
-		num += obj.rect.width / 2f * scaleFactor;
+		float shift = item.position.x;
+		shift += item.rect.width / 2f * scaleFactor;
 		Vector3 position = Scroll.content.position;
 		// When the content fits inside the view there is nothing to scroll.
-		if (!(rectTransform.rect.width < Scroll.content.rect.width))
+		if (view.rect.width >= Scroll.content.rect.width)
 		{
 			return;
 		}
 		if (DeltaScreen)
 		{
-			num -= position.x;
-			num /= rectTransform.rect.width * scaleFactor;
+			shift -= position.x;
+			shift /= view.rect.width * scaleFactor;
 			// Truncating gives the page index, so the content jumps a whole view width at a time.
-			num = (int)num * (rectTransform.rect.width * scaleFactor);
-			position.x = 0f - num;
+			shift = (int)shift * (view.rect.width * scaleFactor);
+			position.x = -shift;
 		}
 		else
 		{
-			num -= (rectTransform.rect.width + obj.rect.width) / 2f * scaleFactor;
-			position.x += 0f - num;
+			shift -= (view.rect.width + item.rect.width) / 2f * scaleFactor;
+			position.x -= shift;
 		}
 		// Keeps the content between its left edge and the point where its right edge meets the
 		// view.
-		position.x = Mathf.Clamp(position.x, (0f - (Scroll.content.rect.width - rectTransform.rect.width)) * scaleFactor, 0f);
+		position.x = Mathf.Clamp(position.x, -(Scroll.content.rect.width - view.rect.width) * scaleFactor, 0f);
 		Scroll.content.position = position;
 	}
 }
