@@ -44,13 +44,12 @@ public class OnlineFinish : MonoBehaviour
                 paramerters.Add("Credits", GameManager.Instance.Player_Money);
                 Analytics.CustomEvent(eventName,paramerters);
 
-        // Firebase parameters take int and long, hence the casts of car id and money.
         FirebaseAnalytics.LogEvent(
                             FirebaseAnalytics.EventLevelEnd,
                             new Parameter("Finish", win ? "Win":"Loose"),
                             new Parameter("Race", "OnLine"),
-                            new Parameter("CarId", (int)GameManager.Instance.Selected_Car_ID),
-                            new Parameter("Credits", (long) GameManager.Instance.Player_Money)
+                            new Parameter("CarId", GameManager.Instance.Selected_Car_ID),
+                            new Parameter("Credits", GameManager.Instance.Player_Money)
                             );
 
 
