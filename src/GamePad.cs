@@ -44,27 +44,27 @@ public class GamePad : ScriptableObject
         }
         // The path is "GamePads/" plus the upper-cased platform name plus a pad subfolder, e.g.
         // "GamePads/WINDOWSPLAYER/PS4".
-        string[] cstxt = { @"GamePads/", Application.platform.ToString().ToUpper() };
+        string[] path = { @"GamePads/", Application.platform.ToString().ToUpper() };
 
         GPname = GPname.ToUpper();
 
         if (GPname.Contains("PS4"))
         {
-            cstxt[1] += @"/PS4";
+            path[1] += @"/PS4";
         }
         else if (GPname.Contains("NIMBUS"))
         {
-            cstxt[1] += @"/NIMBUS";
+            path[1] += @"/NIMBUS";
         }
         else
         {
             // Unknown pads use one platform-independent asset; the two parts join to
             // "GamePads/CUSTOM".
-            cstxt[1] = @"GamePads/CUSTOM";
-            cstxt[0] = "";
+            path[1] = @"GamePads/CUSTOM";
+            path[0] = "";
         }
 
-        GamePad K = Resources.Load<GamePad>(string.Concat(cstxt));
+        GamePad K = Resources.Load<GamePad>(string.Concat(path));
         K.Load(GPname);
         return K;
     }

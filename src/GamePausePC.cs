@@ -28,15 +28,15 @@ public class GamePausePC : MonoBehaviour
         Sound.value = GameEnvironment.SoundVolume;
         Music.value = GameEnvironment.MusicVolume;
         string curr = string.Format("{0}x{1}", GameEnvironment.PC_Resolution.width, GameEnvironment.PC_Resolution.height);
-        List<string> tmp = new List<string>();
+        List<string> seen = new List<string>();
         // Screen.resolutions lists a size once per refresh rate, so sizes are kept once by their
         // "WxH" text.
         foreach (Resolution r in Screen.resolutions)
         {
             string s = string.Format("{0}x{1}", r.width, r.height);
-            if (!tmp.Contains(s))
+            if (!seen.Contains(s))
             {
-                tmp.Add(s);
+                seen.Add(s);
                 Resolution.options.Add(new Dropdown.OptionData(s));
                 // Selects the saved size if the monitor offers it; otherwise the dropdown keeps
                 // its current value.

@@ -77,14 +77,14 @@ public class ProEvents : MonoBehaviour
         for(int i=0;i<pr.Length;i++)
             prInt[i] = int.Parse(pr[i]);
         // Day i unlocks i days after the week's start.
-        DateTime tmp = WeekEnd().AddDays(-7);
+        DateTime unlock = WeekEnd().AddDays(-7);
 
         for (int i=0;i<Days.Length;i++)
         {
             RaceBlock td = Days[i];
 
-            td.TimerLock.SetEndTime(tmp);
-            tmp = tmp.AddDays(1);
+            td.TimerLock.SetEndTime(unlock);
+            unlock = unlock.AddDays(1);
             td.Challenge_ID = prInt[i];
             RaceSetup race = GameEnvironment.GetRaceByIdx(prInt[i]);
             td.GetComponent<Image>().sprite = race.ButtonPic;

@@ -67,10 +67,10 @@ public class UI_Online : MonoBehaviour
         WeekNom.text = GameEnvironment.LocalText(WeekNom.text);
         // Week number counts from this start day: 20 days after it gives 20 / 7 + 1 = week 3.
         System.DateTime start = new System.DateTime(2017, 12, 11); // Moment of Online Start
-        int Add = (System.TimeSpan.FromTicks(System.DateTime.Today.Ticks - start.Ticks).Days) / 7 + 1;
-        WeekNom.text = string.Format(WeekNom.text, Add);
+        int week = (System.TimeSpan.FromTicks(System.DateTime.Today.Ticks - start.Ticks).Days) / 7 + 1;
+        WeekNom.text = string.Format(WeekNom.text, week);
         // The server track key follows the week number only from this date onward.
-        if (System.DateTime.Today >= new System.DateTime(2018, 1, 1)) UserService.track = Add.ToString();
+        if (System.DateTime.Today >= new System.DateTime(2018, 1, 1)) UserService.track = week.ToString();
         UserService.OnError += OnTopError;
         UserService.OnGetTopList += GetTopList;
         UserService.Instance.GetTopList();
@@ -245,8 +245,8 @@ public class UI_Online : MonoBehaviour
                         Debug.LogFormat("Bonus!!!! : {0}", Top[i].Bonus);
                         if (!string.IsNullOrEmpty(Top[i].Bonus))
                         {
-                            int cwd = int.Parse(Top[i].Bonus.Substring(6));
-                            ShowCar(cwd);
+                            int carId = int.Parse(Top[i].Bonus.Substring(6));
+                            ShowCar(carId);
                         }
                     }
                     j++;
